@@ -104,8 +104,8 @@ public class DuckInput : MonoBehaviour {
         SonicboomDamage.GetComponent<BoxCollider>().enabled = false;
 
         SonicBoomParticleSys.Stop();
-        // The boom goes back to the world origin, not to the player, before it is used again.
-        SonicboomDamage.transform.position = Vector3.zero;
+        // The boom goes back to the player before it is used again.
+        SonicboomDamage.transform.position = transform.position;
         yield return new WaitForSeconds(ScreamDelay);
 
         sonicState = SonicState.Ready;
