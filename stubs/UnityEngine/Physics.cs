@@ -101,7 +101,7 @@ namespace UnityEngine {
             return gap.x > 0 && gap.y > 0 && gap.z > 0;
         }
 
-        // How deep b's box reaches past the centre of a along each axis, less a's own half size for a box.
+        // Per axis, how deep the two boxes overlap (negative: apart); for a sphere a, how deep its centre is in b's box.
         static Vector3 Gap(Collider a, Collider b) {
             Vector3 d = a.transform.position - b.transform.position, ea = a is SphereCollider ? Vector3.zero : a.extents, eb = b.extents;
             return new Vector3(ea.x + eb.x - Math.Abs(d.x), ea.y + eb.y - Math.Abs(d.y), ea.z + eb.z - Math.Abs(d.z));
